@@ -27,7 +27,8 @@ namespace Timer.Tests
         [SetUp]
         public void NewForm()
         {
-            // Every test starts from the defaults, as a first launch does.
+            // Every test starts from the defaults, but with swag mode off and hundredths shown so
+            // that the colours stay put and a short wait shows on the label.
             Settings.Reset();
             Settings["swagMode"] = false;
             Settings["timerAccuracy"] = (byte)2;
@@ -264,6 +265,8 @@ namespace Timer.Tests
             Press(form, Keys.F1);
             Wait(100);
             Assert.That(double.Parse(Shown), Is.InRange(0.1, 0.3));
+            Wait(300);
+            StringAssert.StartsWith("00:00:00.", Shown);
         }
 
         [Test]
