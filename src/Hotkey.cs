@@ -1,12 +1,9 @@
-using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Timer
 {
     public class Hotkey : Form
     {
-        System.ComponentModel.IContainer components = null;
         Label lbl_Start;
         Label lbl_Reset;
         TextBox txt_Start;
@@ -17,14 +14,6 @@ namespace Timer
         public Keys Reset { get; private set; }
         public bool IsChanged { get; private set; }
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
         private void InitializeComponent()
         {
             this.lbl_Start = new System.Windows.Forms.Label();

@@ -1,12 +1,9 @@
-using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Timer
 {
     public class PreRollForm : Form
     {
-        System.ComponentModel.IContainer components = null;
         Label lbl_Seconds;
         Label lbl_Milliseconds;
         TextBox txt_Seconds;
@@ -14,14 +11,6 @@ namespace Timer
         Button btn_OK;
         Button btn_Cancel;
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
         private void InitializeComponent()
         {
             this.lbl_Seconds = new System.Windows.Forms.Label();
