@@ -482,8 +482,8 @@ namespace Timer
                 else
                 {
                     // Reset and the end of the countdown both write exactly this text. The
-                    // countdown starts only when the label shows it.
-                    if (lbl_Timer.Text == "00:00:00")
+                    // countdown starts only when the label shows it and nothing has been counted.
+                    if (lbl_Timer.Text == "00:00:00" && stopwatch.ElapsedTicks == 0)
                     {
                         if (preRollSeconds > 0 || preRollMilliseconds > 0)
                         {
@@ -634,7 +634,7 @@ namespace Timer
                 }
                 SaveSettings();
             }
-            
+            theKeys.Dispose();
         }
         private void SetHotKeys(string option, Keys theKey)
         {
@@ -826,6 +826,7 @@ namespace Timer
                 preRollMilliseconds = Timer.Properties.Settings.Default.preRollMillisecond;
                 SaveSettings();
             }
+            pre.Dispose();
         }
 
         private void timerPreRoll_Tick(object sender, EventArgs e)

@@ -153,6 +153,7 @@ namespace Timer.Tests
         public void PreRollCountsDownPausesAndHandsOverToTheCount()
         {
             Settings["preRollMillisecond"] = 400;
+            Settings["timerAccuracy"] = (byte)0;
             Relaunch();
             Label timer = Get<Label>(form, "lbl_Timer");
             Color before = timer.ForeColor;
@@ -167,9 +168,14 @@ namespace Timer.Tests
             Assert.AreEqual(paused, Shown);
             Press(form, Keys.F1);
             Wait(500);
-            StringAssert.StartsWith("00:00:00.", Shown);
+            Assert.AreEqual("00:00:00", Shown);
             Assert.IsTrue(Get<System.Windows.Forms.Timer>(form, "timer").Enabled);
             Assert.AreEqual(before, timer.ForeColor);
+            Assert.IsFalse(Get<Panel>(form, "panel1").Visible);
+            // Stopped and started again within the count's first second, it resumes the count.
+            Press(form, Keys.F1);
+            Press(form, Keys.F1);
+            Assert.IsTrue(Get<System.Windows.Forms.Timer>(form, "timer").Enabled);
             Assert.IsFalse(Get<Panel>(form, "panel1").Visible);
         }
 
