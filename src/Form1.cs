@@ -552,9 +552,9 @@ namespace Timer
             // Each channel is mirrored around 155. ChangeColor keeps channels in 30..255, so
             // results fall in 0..125; for example, 200 gives 45. Before any ChangeColor call the
             // fields are 0, which gives grey 155,155,155.
-            int dif_1 = Math.Abs(155 - (byte)xColor);
-            int dif_2 = Math.Abs(155 - (byte)yColor);
-            int dif_3 = Math.Abs(155 - (byte)zColor);
+            int dif_1 = Math.Abs(155 - xColor);
+            int dif_2 = Math.Abs(155 - yColor);
+            int dif_3 = Math.Abs(155 - zColor);
             // Saved so that reset and the end of the countdown can restore the text colour used
             // before the countdown.
             before = lbl_Timer.ForeColor;
@@ -593,7 +593,7 @@ namespace Timer
             xColor = rnd.Next(30, 256);
             yColor = rnd.Next(30, 256);
             zColor = rnd.Next(30, 256);
-            lbl_Timer.ForeColor = Color.FromArgb((byte)xColor, (byte)yColor, (byte)zColor);
+            lbl_Timer.ForeColor = Color.FromArgb(xColor, yColor, zColor);
         }
         private void PickBgColor()
         {
