@@ -44,9 +44,9 @@ namespace Timer
         Font labelFont;
         bool swagMode;
         byte timerAccuracy;
-        int xColor;
-        int yColor;
-        int zColor;
+        int red;
+        int green;
+        int blue;
         bool prerollActive = false;
         Point windowPosition;
 
@@ -552,9 +552,9 @@ namespace Timer
             // Each channel is mirrored around 155. ChangeColor keeps channels in 30..255, so
             // results fall in 0..125; for example, 200 gives 45. Before any ChangeColor call the
             // fields are 0, which gives grey 155,155,155.
-            int dif_1 = Math.Abs(155 - xColor);
-            int dif_2 = Math.Abs(155 - yColor);
-            int dif_3 = Math.Abs(155 - zColor);
+            int dif_1 = Math.Abs(155 - red);
+            int dif_2 = Math.Abs(155 - green);
+            int dif_3 = Math.Abs(155 - blue);
             // Saved so that reset and the end of the countdown can restore the text colour used
             // before the countdown.
             before = lbl_Timer.ForeColor;
@@ -590,10 +590,10 @@ namespace Timer
             Random rnd;
             rnd = new Random();
             // The lower bound of 30 keeps every channel away from black.
-            xColor = rnd.Next(30, 256);
-            yColor = rnd.Next(30, 256);
-            zColor = rnd.Next(30, 256);
-            lbl_Timer.ForeColor = Color.FromArgb(xColor, yColor, zColor);
+            red = rnd.Next(30, 256);
+            green = rnd.Next(30, 256);
+            blue = rnd.Next(30, 256);
+            lbl_Timer.ForeColor = Color.FromArgb(red, green, blue);
         }
         private void PickBgColor()
         {
