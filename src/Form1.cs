@@ -795,11 +795,11 @@ namespace Timer
         /// </summary>
         private void timer3_Tick(object sender, EventArgs e)
         {
-            Point ar = this.panel2.Location;
-            if (ar.Y > -300)
+            Point panelLocation = this.panel2.Location;
+            if (panelLocation.Y > -300)
             {
-                ar.Y -= 4;
-                panel2.Location = ar;
+                panelLocation.Y -= 4;
+                panel2.Location = panelLocation;
             }
             else
             {
