@@ -199,7 +199,7 @@ namespace Timer
             this.label1.Size = new System.Drawing.Size(0, 24);
             this.label1.TabIndex = 1;
             this.label1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseMove);
-            this.label1.Click += new System.EventHandler(this.label1_Click_1);
+            this.label1.Click += new System.EventHandler(this.label1_Click);
             this.label1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseDown);
             this.label1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseUp);
             // 
@@ -217,7 +217,7 @@ namespace Timer
             this.lbl_Timer.TabIndex = 0;
             this.lbl_Timer.Text = "00:00:00";
             this.lbl_Timer.MouseMove += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseMove);
-            this.lbl_Timer.Click += new System.EventHandler(this.label1_Click);
+            this.lbl_Timer.Click += new System.EventHandler(this.lbl_Timer_Click);
             this.lbl_Timer.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseDown);
             this.lbl_Timer.MouseUp += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseUp);
             // 
@@ -340,7 +340,7 @@ namespace Timer
             downPoint = Point.Empty;
 
         }
-        private void label1_Click(object sender, EventArgs e)
+        private void lbl_Timer_Click(object sender, EventArgs e)
         {
             
         }
@@ -398,7 +398,7 @@ namespace Timer
             return true;
         }
 
-        private void label1_Click_1(object sender, EventArgs e)
+        private void label1_Click(object sender, EventArgs e)
         {
 
         }
