@@ -198,10 +198,10 @@ namespace Timer
             this.label1.RightToLeft = System.Windows.Forms.RightToLeft.No;
             this.label1.Size = new System.Drawing.Size(0, 24);
             this.label1.TabIndex = 1;
-            this.label1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseMove);
+            this.label1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseMove);
             this.label1.Click += new System.EventHandler(this.label1_Click);
-            this.label1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseDown);
-            this.label1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseUp);
+            this.label1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseDown);
+            this.label1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseUp);
             // 
             // lbl_Timer
             // 
@@ -216,10 +216,10 @@ namespace Timer
             this.lbl_Timer.Size = new System.Drawing.Size(280, 69);
             this.lbl_Timer.TabIndex = 0;
             this.lbl_Timer.Text = "00:00:00";
-            this.lbl_Timer.MouseMove += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseMove);
+            this.lbl_Timer.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseMove);
             this.lbl_Timer.Click += new System.EventHandler(this.lbl_Timer_Click);
-            this.lbl_Timer.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseDown);
-            this.lbl_Timer.MouseUp += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseUp);
+            this.lbl_Timer.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseDown);
+            this.lbl_Timer.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseUp);
             // 
             // timer3
             // 
@@ -241,9 +241,9 @@ namespace Timer
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(81, 94);
             this.panel1.TabIndex = 2;
-            this.panel1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseMove);
-            this.panel1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseDown);
-            this.panel1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseUp);
+            this.panel1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseMove);
+            this.panel1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseDown);
+            this.panel1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseUp);
             // 
             // panel2
             // 
@@ -276,9 +276,9 @@ namespace Timer
             this.Text = "BlatSplit";
             this.TopMost = true;
             this.Load += new System.EventHandler(this.Form1_Load);
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseUp);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseDown);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.AppFormBase_MouseMove);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseUp);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseDown);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.Form1_MouseMove);
             this.contextMenuStrip1.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -311,7 +311,7 @@ namespace Timer
         /// <summary>
         /// Only a left press records a drag anchor.
         /// </summary>
-        private void AppFormBase_MouseDown(object sender, MouseEventArgs e)
+        private void Form1_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button != System.Windows.Forms.MouseButtons.Left) return;
             if (e.Button == System.Windows.Forms.MouseButtons.Right)
@@ -321,7 +321,7 @@ namespace Timer
             downPoint = new Point(e.X, e.Y);
         }
 
-        private void AppFormBase_MouseMove(object sender, MouseEventArgs e)
+        private void Form1_MouseMove(object sender, MouseEventArgs e)
         {
             // Point.Empty doubles as "not dragging", so a press at exactly (0,0) in the sender
             // starts no drag.
@@ -334,7 +334,7 @@ namespace Timer
             Location = windowPosition;
         }
 
-        private void AppFormBase_MouseUp(object sender, MouseEventArgs e)
+        private void Form1_MouseUp(object sender, MouseEventArgs e)
         {
             if (e.Button != System.Windows.Forms.MouseButtons.Left) return;
             downPoint = Point.Empty;
