@@ -55,9 +55,6 @@ namespace Timer.Properties {
                 object obj = ResourceManager.GetObject("rpc_point", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
-            set {
-                ResourceManager.GetObject("rpc_point", resourceCulture);
-            }
         }
     }
 }
