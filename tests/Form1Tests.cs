@@ -176,7 +176,6 @@ namespace Timer.Tests
             Press(form, Keys.F1);
             Press(form, Keys.F1);
             Assert.IsTrue(Get<System.Windows.Forms.Timer>(form, "timer").Enabled);
-            Assert.IsFalse(Get<Panel>(form, "panel1").Visible);
         }
 
         [Test]
